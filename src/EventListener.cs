@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class EventListener : MonoBehaviour {
+	void Awake() {
+		DontDestroyOnLoad(gameObject);
+	}
+}
