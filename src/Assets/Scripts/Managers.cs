@@ -530,9 +530,9 @@ public class Managers : MonoBehaviour
 	for (int i = 1; i < raw * 2; i++)
 	{
 		tempModeList.Clear();
-		tempModeList.Add(NumberMode.Small);
-		tempModeList.Add(NumberMode.Normal);
-		tempModeList.Add(NumberMode.Big);
+		tempModeList.Add(NumberMode.D2);
+		tempModeList.Add(NumberMode.Random);
+		tempModeList.Add(NumberMode.M2);
 				
 		tempRandom = isTestMode ? 0 : UnityEngine.Random.Range(0, column);
 		tempNumber = curNumber;
@@ -628,9 +628,9 @@ public class Managers : MonoBehaviour
 	private void GenericLastColum()
 	{
 	tempModeList.Clear();
-	tempModeList.Add(NumberMode.Small);
-	tempModeList.Add(NumberMode.Normal);
-	tempModeList.Add(NumberMode.Big);
+	tempModeList.Add(NumberMode.D2);
+	tempModeList.Add(NumberMode.Random);
+	tempModeList.Add(NumberMode.M2);
 			
 	tempRandom = isTestMode ? 0 : UnityEngine.Random.Range(0, column);
 	tempNumber = curNumber;
