@@ -98,6 +98,7 @@ public class First : MonoBehaviour {
 	}
 	
 	void Button_Leaderboard() {
+		Social.ShowLeaderboardUI();
 	}
 	
 	public void Begin(GameMode mode) {

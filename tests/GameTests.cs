@@ -233,4 +233,12 @@ public class GameTests {
 		Assert.DoesNotContain("posted", login);
 		Assert.Contains("Facebook: posted \"Zen 2\"", Do("tap Managers Button_FaceBook"));
 	}
+
+	[Fact]
+	public void LeaderboardListsANewZenBest() {
+		Begin("Zen");
+		TapRight(2);
+		Do("tap " + WrongCell().gameObject.name + " Click", "wait 5", "tap Managers Button_Return");
+		Assert.Contains("  maxScore: 6", Do("tap First Button_Leaderboard"));
+	}
 }

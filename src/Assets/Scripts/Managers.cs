@@ -1003,6 +1003,7 @@ public class Managers : MonoBehaviour
 			{
 				float tempTime = (int)(totalTime * 1000) / 1000f;
 				PlayerPrefs.SetFloat("minTime", tempTime);
+				Social.ReportScore((int)(totalTime * 1000), "minTime", null);
 			
 				label_NewScore.text = totalTime.ToString("f3");
 				failed.SetActive(false);
@@ -1026,10 +1027,12 @@ public class Managers : MonoBehaviour
 			if (WJData.Mode == GameMode.Time)
 			{
 				PlayerPrefs.SetInt("maxScore", totalScore);
+				Social.ReportScore(totalScore, "maxScore", null);
 			}
 			else
 			{
 				PlayerPrefs.SetInt("maxRunScore", totalScore);
+				Social.ReportScore(totalScore, "maxRunScore", null);
 			}
 			
 			label_NewScore.text = totalScore.ToString();
