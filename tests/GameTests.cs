@@ -241,4 +241,10 @@ public class GameTests {
 		Do("tap " + WrongCell().gameObject.name + " Click", "wait 5", "tap Managers Button_Return");
 		Assert.Contains("  maxScore: 6", Do("tap First Button_Leaderboard"));
 	}
+
+	[Fact]
+	public void TheDifficultyChosenSetsTheRows() {
+		Do("pick 6", "tap Zen Select", "wait 1");
+		Assert.Equal(960 / 6 - Managers.Self.cellBorderY, Program.NextCell().Height);
+	}
 }

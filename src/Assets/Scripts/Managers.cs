@@ -253,6 +253,7 @@ public class Managers : MonoBehaviour
 		screenHeight = 960;
 	}
 	
+	raw = WJData.Diff;
 	leftCount = maxCount - raw*2 + 1;
 	}
 
