@@ -45,7 +45,7 @@ public class GameTests {
 	// The cell that shows that number, that many rows above the row to tap next.
 	static Cell At(int rowsAbove, string number) {
 		Cell next = Program.NextCell();
-		float y = next.transform.localPosition.y + rowsAbove * next.Height + rowsAbove * Managers.Self.cellBorderY;
+		float y = next.transform.localPosition.y + rowsAbove * (next.Height + Managers.Self.cellBorderY);
 		return Engine.Objects.Select(o => o.GetComponent<Cell>())
 			.First(c => c != null && c != next && c.gameObject.activeInHierarchy && c.transform.localPosition.y == y && (number == null || c.label.text == number));
 	}
@@ -210,14 +210,12 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void TapsOnALaterRowATappedCellOrTheStoneRowChangeNothing() {
+	public void TapsOnTheStoneRowATappedCellOrALaterRowChangeNothing() {
 		Begin("Classic");
+		Cell stone = At(-1, string.Empty);
 		TapRight(1);
-		Cell later = At(1, "8");
-		Cell tapped = At(-1, "2");
-		Cell stone = At(-2, string.Empty);
-		foreach (Cell cell in new[] { later, stone, tapped }) {
-			Do("tap " + cell.gameObject.name + " Click", "wait 5");
+		foreach (Cell cell in new[] { stone, At(-1, "2"), At(1, "8") }) {
+			Assert.DoesNotContain("on the screen", Do("tap " + cell.gameObject.name + " Click", "wait 5"));
 			Assert.Equal(1, Managers.Self.curCount);
 			Assert.Null(Showing("infoPanel_Finish"));
 		}
