@@ -42,6 +42,13 @@ public class GameTests {
 		return numbers;
 	}
 
+	// A Zen game of that many right taps, ended by a wrong one; returns the screen at its end.
+	string LoseZen(int rightTaps) {
+		Begin("Zen");
+		TapRight(rightTaps);
+		return Do("tap " + WrongCell().gameObject.name + " Click", "wait 5");
+	}
+
 	// The cell that shows that number, that many rows above the row to tap next.
 	static Cell At(int rowsAbove, string number) {
 		Cell next = Program.NextCell();
@@ -121,9 +128,7 @@ public class GameTests {
 		Assert.Contains("failed", dead);
 
 		Do("tap Managers Button_Return", "wait 0.1");
-		Begin("Zen");
-		TapRight(1);
-		dead = Do("tap " + WrongCell().gameObject.name + " Click", "wait 5");
+		dead = LoseZen(1);
 		Assert.DoesNotContain("failed", dead);
 		Assert.Contains("label_Score_Finish: 2", dead);
 	}
@@ -168,9 +173,7 @@ public class GameTests {
 
 	[Fact]
 	public void ResumeStartsAFreshGridAndReturnGoesToTheMenu() {
-		Begin("Zen");
-		TapRight(2);
-		Do("tap " + WrongCell().gameObject.name + " Click", "wait 5");
+		LoseZen(2);
 		string fresh = Do("tap Managers Button_Resume");
 		Assert.DoesNotContain("infoPanel_Finish", fresh);
 		Assert.DoesNotContain("mSpriteBG_Dead", fresh);
@@ -223,9 +226,7 @@ public class GameTests {
 
 	[Fact]
 	public void FacebookLogsInFirstThenPostsTheTitleAndScore() {
-		Begin("Zen");
-		TapRight(1);
-		Do("tap " + WrongCell().gameObject.name + " Click", "wait 5");
+		LoseZen(1);
 		string login = Do("tap Managers Button_FaceBook");
 		Assert.Contains("Facebook: logged in, asked for email", login);
 		Assert.DoesNotContain("posted", login);
@@ -234,9 +235,8 @@ public class GameTests {
 
 	[Fact]
 	public void LeaderboardListsANewZenBest() {
-		Begin("Zen");
-		TapRight(2);
-		Do("tap " + WrongCell().gameObject.name + " Click", "wait 5", "tap Managers Button_Return");
+		LoseZen(2);
+		Do("tap Managers Button_Return");
 		Assert.Contains("  maxScore: 6", Do("tap First Button_Leaderboard"));
 	}
 
