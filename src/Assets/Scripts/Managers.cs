@@ -597,14 +597,14 @@ public class Managers : MonoBehaviour
 	switch(numberMode)
 	{
 		case NumberMethod.Multiply : curNumber *= 2;
-							if (curNumber > 2048)
+							if (curNumber > maxNumber)
 							{
 								curNumber /= 4;
 								numberMode = NumberMethod.Division;
 							}
 							break;
 		case NumberMethod.Division : curNumber /= 2;
-							if (curNumber < 2)
+							if (curNumber < minNumber)
 							{
 								curNumber *= 4;
 								numberMode = NumberMethod.Multiply;
