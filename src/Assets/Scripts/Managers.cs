@@ -168,8 +168,6 @@ public class Managers : MonoBehaviour
 
 	//-----
 
-	private float tempDuration_Move;
-	
 	private bool isMove;
 	private float factor_Move;
 	private float tempFactor_Move;
@@ -1082,9 +1080,7 @@ public class Managers : MonoBehaviour
 	isMove = true;
 	
 	factor_Move = 0;
-	tempDuration_Move = duration_Move;
-	
-	factorSpeed_Move = 1f/tempDuration_Move;
+	factorSpeed_Move = 1f/duration_Move;
 	fromY_Move = cellParent.localPosition.y;
 	toY_Move = fromY_Move - distance_y;
 	
